@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.AI;
-using UnityEngine.Animations;
 /// <summary>
 /// The player character: it walks to tapped terrain points and, while painting, moves its right
 /// hand toward the brush target.
