@@ -45,6 +45,7 @@ public class LoadGameScene : MonoBehaviour
         //В первый раз
         else
         {
+            PlayerPrefs.SetInt("StartsCount", 1);
             StartCoroutine(LoadProgressSecond());
 
         }
