@@ -76,6 +76,7 @@ public static class Game
         var controller = body.AddComponent<PlayerController>();
         handTarget = Make("handTarget", new Vector3(0, 1.2f, 0.4f), body.transform).transform;
 
+        // The easel comes before the panels, so MenuController hides them before their scripts start.
         var easel = Make("Easel", new Vector3(10, 0, 50));
         easel.AddComponent<MenuController>();
         var picPlane = Make("picPlane", new Vector3(0, 1.5f, 0), easel.transform);
@@ -111,7 +112,7 @@ public static class Game
         newPicture = UI<Image>("NewPicture").gameObject;
         menuPanel = UI<Image>("MenuPanel").gameObject;
 
-        visitors = new[] { new Vector3(8, 0, 40), new Vector3(20, 0, 70) }.Select((at, i) =>
+        visitors = new[] { new Vector3(8.5f, 0, 40.5f), new Vector3(20.5f, 0, 70.5f) }.Select((at, i) =>
         {
             var visitor = Make("Visitor" + (i + 1), at);
             var agent = visitor.AddComponent<NavMeshAgent>();

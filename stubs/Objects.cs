@@ -159,7 +159,7 @@ namespace UnityEngine
     /// </summary>
     public static class Engine
     {
-        public const float FrameTime = 1f / 60;
+        internal const float FrameTime = 1f / 60;
         internal static readonly List<GameObject> objects = new List<GameObject>();
         private static readonly List<Routine> routines = new List<Routine>();
         private static IDictionary<int, Action> scenes = new Dictionary<int, Action>();
