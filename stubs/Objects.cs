@@ -187,8 +187,8 @@ namespace UnityEngine
         {
             frame++;
             var all = objects.SelectMany(g => g.components.OfType<Behaviour>()).ToList();
-            foreach (var b in all.Where(b => !b.started && b.gameObject.activeInHierarchy).ToList())
-                if (b.gameObject.activeInHierarchy)
+            foreach (var b in all)
+                if (!b.started && b.gameObject.activeInHierarchy)
                 {
                     b.started = true;
                     Call(b, "Start");
