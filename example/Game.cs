@@ -141,6 +141,9 @@ public static class Game
                 case "press":
                     Press(words[1], words.Skip(2).ToArray());
                     break;
+                case "load":
+                    SceneManager.LoadScene((int)Number(1));
+                    break;
                 case "resize":
                     Screen.SetResolution((int)Number(1), (int)Number(2), false);
                     break;

@@ -35,7 +35,8 @@ namespace UnityEngine
     {
         public GameObject gameObject { get; internal set; }
         public Transform transform => gameObject.transform;
-        public T GetComponent<T>() => gameObject.GetComponent<T>();
+        /// <summary>As in the engine, a component of an unloaded scene throws when it is used.</summary>
+        public T GetComponent<T>() => destroyed ? throw new InvalidOperationException($"The {GetType().Name} has been destroyed") : gameObject.GetComponent<T>();
     }
 
     public class GameObject : Object

@@ -18,8 +18,9 @@ public class GameTests
         {
             foreach (var field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
                 field.SetValue(null, null);
-            type.TypeInitializer?.Invoke(null, null);
         }
+        // The one static field whose initializer is not a default value; a type initializer does not run twice.
+        ColorPick.colors = new System.Collections.Generic.List<Image>();
         if (firstLaunch) PlayerPrefs.DeleteAll();
         Game.Start();
     }
