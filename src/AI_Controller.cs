@@ -26,6 +26,7 @@ public class AI_Controller : MonoBehaviour
         _transform = transform;
         _animator = GetComponent<Animator>();
 
+        _isWorked = true;
         StartCoroutine(NewPoint());
     }
     private void Update()

@@ -32,6 +32,9 @@ public class CameraLook : MonoBehaviour
         //Инициализация компонентов для дальнейшей работы
         _camera = transform;
         _mainCamera = _camera.GetComponent<Camera>();
+        // The flags are static, so they are cleared in case a zoom was cut off by leaving the scene.
+        zoomIn = false;
+        zoomOut = false;
 
 
     }
@@ -82,8 +85,8 @@ public class CameraLook : MonoBehaviour
     IEnumerator ZoomIn()
     {
         // At 0.25 degrees per frame, going from 60 to 30 takes 120 frames, which is about 2
-        // seconds at 60 fps.
-        while (_mainCamera.fieldOfView > 30)
+        // seconds at 60 fps; it stops early when painting ends, so ZoomOut does not fight it.
+        while (_mainCamera.fieldOfView > 30 && PlayerController.drawProcess)
         {
             _mainCamera.fieldOfView -= 0.25f;
             yield return null;

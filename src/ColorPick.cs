@@ -11,7 +11,7 @@ public class ColorPick : MonoBehaviour, IPointerClickHandler
     public Transform colorsPanel;
     public Color color;
     /// <summary>
-    /// This static list is shared by all swatches and lives longer than one scene.
+    /// This static list is shared by all swatches and lives longer than one scene, so Start refills it.
     /// </summary>
     public static List<Image> colors = new List<Image>();
     public Image colorPrefab;
@@ -37,8 +37,9 @@ public class ColorPick : MonoBehaviour, IPointerClickHandler
         //Добавить в список цветов
         ColorPick[] list = FindObjectsOfType(typeof(ColorPick)) as ColorPick[];
         Debug.Log(list);
-        // Every swatch runs this search, so with N swatches each Image is added N times; repeat
-        // entries only mean extra work in UpdateColors.
+        // Every swatch runs this search, so the list is emptied first: each Image of this scene is
+        // then in it once, and none of a scene that was unloaded stays.
+        colors.Clear();
         foreach (ColorPick i in list)
         {
             colors.Add(i.GetComponent<Image>());

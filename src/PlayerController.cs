@@ -38,6 +38,10 @@ public class PlayerController : MonoBehaviour
         _animator = GetComponent<Animator>();
         _transform = transform;
         _mainCamera = Camera.main;
+        // The flags are static, so a scene loaded again must not start in the middle of a walk to
+        // the easel or of a painting.
+        goToDraw = false;
+        drawProcess = false;
         // Finds the terrain, the hand target and the picture plane by name; each must exist and be
         // active in the scene.
         _terrain = GameObject.Find("Terrain");

@@ -134,7 +134,7 @@ public class ProectionDraw : MonoBehaviour, IDragHandler, IPointerEnterHandler, 
                             //Расчет у координат
                             int dy = (int)(oldY + dY * (dx - oldX) / (dX));
                             //Если текущие координаты помещаются в холст
-                            if (dy <= tex.height && dy >= 0)
+                            if (dy >= r && dy <= tex.height - r && dx >= r && dx <= tex.width - r)
                             {
                                 //Созаем матрицу цветов мазка по данным точкам
                                 Color[] pixs = tex.GetPixels(dx - r, dy - r, _pixCircle.width, _pixCircle.height);
@@ -168,7 +168,7 @@ public class ProectionDraw : MonoBehaviour, IDragHandler, IPointerEnterHandler, 
                         for (int dx = (int)oldX; dx > newX; dx -= r)
                         {
                             int dy = (int)(oldY + dY * (dx - oldX) / (dX));
-                            if (dy <= tex.height && dy >= 0)
+                            if (dy >= r && dy <= tex.height - r && dx >= r && dx <= tex.width - r)
                             {
                                 Color[] pixs = tex.GetPixels(dx - r, dy - r, _pixCircle.width, _pixCircle.height);
                                 for (int i = 0; i < pixs.Length; i++)
@@ -191,12 +191,12 @@ public class ProectionDraw : MonoBehaviour, IDragHandler, IPointerEnterHandler, 
                     //Если координата меняющейся точки Y меньше координаты текущей точки, то нарастить серию мазков вдоль оси Y
                     if (oldY <= newY)
                     {
-                        // Covers steep strokes by stepping in Y; when dY is 0, the division would
-                        // throw, but oldY equals newY only in the <= branch.
+                        // Covers steep strokes by stepping in Y; when dY is 0, the division gives
+                        // NaN or an infinity, and the bounds check below skips that stamp.
                         for (int dy = (int)oldY; dy <= newY; dy += r)
                         {
                             int dx = (int)(oldX + dX * (dy - oldY) / (dY));
-                            if (dx <= tex.width && dx >= 0)
+                            if (dy >= r && dy <= tex.height - r && dx >= r && dx <= tex.width - r)
                             {
                                 Color[] pixs = tex.GetPixels(dx - r, dy - r, _pixCircle.width, _pixCircle.height);
                                 for (int i = 0; i < pixs.Length; i++)
@@ -222,7 +222,7 @@ public class ProectionDraw : MonoBehaviour, IDragHandler, IPointerEnterHandler, 
                         for (int dy = (int)oldY; dy > newY; dy -= r)
                         {
                             int dx = (int)(oldX + dX * (dy - oldY) / (dY));
-                            if (dx <= tex.width && dx >= 0)
+                            if (dy >= r && dy <= tex.height - r && dx >= r && dx <= tex.width - r)
                             {
                                 Color[] pixs = tex.GetPixels(dx - r, dy - r, _pixCircle.width, _pixCircle.height);
                                 for (int i = 0; i < pixs.Length; i++)

@@ -226,6 +226,22 @@ public class GameTests
     }
 
     [Fact]
+    public void StrokesByTheEdgeOrAlongAnAxisPaintTheStampsThatFit()
+    {
+        StartPainting();
+        // From (5, 50), where a stamp would cross the left edge, to (45, 90).
+        Game.Do("enter DrawCanvas 205 100");
+        Game.Do("drag DrawCanvas 245 140");
+        Assert.Equal(Brush, Canvas.GetPixels(35, 80, 1, 1)[0]);
+        // A horizontal stroke to (100, 90), then a vertical one that goes on from its end.
+        Game.Do("drag DrawCanvas 300 140");
+        Game.Do("drag DrawCanvas 300 200");
+        Assert.Equal(Brush, Canvas.GetPixels(70, 90, 1, 1)[0]);
+        Assert.Equal(Brush, Canvas.GetPixels(100, 130, 1, 1)[0]);
+        Assert.Equal(Color.white, Canvas.GetPixels(70, 115, 1, 1)[0]);
+    }
+
+    [Fact]
     public void SwatchSetsTheBrushColourAndMovesTheRedFrame()
     {
         StartPainting();
@@ -263,6 +279,12 @@ public class GameTests
         Assert.False(PlayerController.drawProcess);
         Assert.Equal(0, Player._animator.GetIKPositionWeight(AvatarIKGoal.RightHand));
         Assert.Equal(60, Camera.main.fieldOfView);
+        // Ended while the camera still zooms in, a painting zooms back out all the same.
+        Game.Do("press NewPic");
+        Frames(30);
+        Game.Do("press ReadyButton");
+        Frames(130);
+        Assert.Equal(60, Camera.main.fieldOfView);
     }
 
     [Fact]
@@ -279,5 +301,40 @@ public class GameTests
         Game.Do("press MainMenu");
         Frames(1);
         Assert.Equal(1, Scene);
+    }
+
+    /// <summary>Leaves for the main menu while painting, then while walking back to the easel during the zoom-out.</summary>
+    [Fact]
+    public void ParkLoadedAgainFromTheMainMenuStartsAfresh()
+    {
+        void BackToThePark()
+        {
+            Game.Do("press MainMenu");
+            Frames(1);
+            Game.Do("load 3");
+            Frames(2);
+        }
+        StartPainting();
+        BackToThePark();
+        Assert.Equal(0, Player._animator.GetIKPositionWeight(AvatarIKGoal.RightHand));
+        Game.Do("click Terrain 400 354");
+        Frames(200);
+        Game.Do("press NewPic");
+        Frames(420);
+        Game.Do("press ReadyButton");
+        Game.Do("click Terrain 400 200");
+        Frames(10);
+        Game.Do("press NewPic");
+        Frames(5);
+        BackToThePark();
+        Game.Do("click Terrain 400 354");
+        Frames(200);
+        Assert.InRange(Player._transform.position.x, 11, 13);
+        Game.Do("press NewPic");
+        Frames(420);
+        Assert.Equal(30, Camera.main.fieldOfView);
+        Game.Do("click Red 0 0");
+        Game.Do("click Blue 0 0");
+        Assert.Equal(Color.grey, GameObject.Find("RedFrame").GetComponent<Image>().color);
     }
 }
