@@ -28,12 +28,11 @@ namespace UnityEngine
     /// <summary>An axis-aligned box about the object's position.</summary>
     public class BoxCollider : Collider
     {
-        public Vector3 center;
         public Vector3 size = new Vector3(1, 1, 1);
 
         internal override float? Cast(Ray ray)
         {
-            Vector3 c = transform.position + center;
+            Vector3 c = transform.position;
             float near = 0, far = float.MaxValue;
             float[] o = { ray.origin.x, ray.origin.y, ray.origin.z }, d = { ray.direction.x, ray.direction.y, ray.direction.z };
             float[] lo = { c.x - size.x / 2, c.y - size.y / 2, c.z - size.z / 2 }, hi = { c.x + size.x / 2, c.y + size.y / 2, c.z + size.z / 2 };

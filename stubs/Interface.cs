@@ -18,14 +18,13 @@ namespace UnityEngine.UI
     public class Slider : MonoBehaviour
     {
         private float _value;
-        public float minValue = 0;
         public float maxValue = 1;
 
-        /// <summary>Clamped to minValue..maxValue.</summary>
+        /// <summary>Clamped to 0..maxValue.</summary>
         public float value
         {
             get => _value;
-            set => _value = System.Math.Clamp(value, minValue, maxValue);
+            set => _value = System.Math.Clamp(value, 0, maxValue);
         }
     }
 }

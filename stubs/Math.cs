@@ -98,8 +98,7 @@ namespace UnityEngine
     {
         private static readonly System.Random source = new System.Random();
         /// <summary>The maximum is excluded.</summary>
-        public static int Range(int minInclusive, int maxExclusive) =>
-            maxExclusive <= minInclusive ? minInclusive : source.Next(minInclusive, maxExclusive);
+        public static int Range(int minInclusive, int maxExclusive) => source.Next(minInclusive, maxExclusive);
         /// <summary>Both ends are included.</summary>
         public static float Range(float minInclusive, float maxInclusive) =>
             minInclusive + (maxInclusive - minInclusive) * (float)(source.Next(int.MaxValue) / (double)(int.MaxValue - 1));
