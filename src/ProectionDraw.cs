@@ -74,7 +74,7 @@ public class ProectionDraw : MonoBehaviour, IDragHandler, IPointerEnterHandler, 
             {
                 // The whole square is first filled with white; white marks pixels that are not
                 // part of the brush.
-                _pixCircle.SetPixel(r + x, r + y, new Color(1, 1, 1, 1));
+                _pixCircle.SetPixel(r + x, r + y, Color.white);
 
             }
             //Сделать для всех точек внутри матрицу мазка
@@ -93,7 +93,7 @@ public class ProectionDraw : MonoBehaviour, IDragHandler, IPointerEnterHandler, 
     /// <param name="eventData"></param>
     public void OnDrag(PointerEventData eventData)
     {
-        if ((bool)eventData.pointerCurrentRaycast.gameObject)
+        if (eventData.pointerCurrentRaycast.gameObject)
         {
             //События, касающиеся только полотна
             if (eventData.pointerCurrentRaycast.gameObject.Equals(_canvas.gameObject))
@@ -271,7 +271,7 @@ public class ProectionDraw : MonoBehaviour, IDragHandler, IPointerEnterHandler, 
     {
         // Fills the whole texture with white, which matches the background the brush treats as
         // empty.
-        Color[] colors = new Color[(int)(tex.width * tex.height)];
+        Color[] colors = new Color[tex.width * tex.height];
         colors = System.Array.ConvertAll(colors, i => Color.white);
         tex.SetPixels(colors);
         tex.Apply();
